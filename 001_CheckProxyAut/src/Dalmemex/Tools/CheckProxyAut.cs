@@ -260,9 +260,7 @@ namespace Dalmemex.Tools
 			TripleDESCryptoServiceProvider cryptic = 
 				new TripleDESCryptoServiceProvider();
 			cryptic.IV = new byte[8]; // else the IV will change on every encryption
-			PasswordDeriveBytes pdb = 
-				new PasswordDeriveBytes(password, new byte[0] );
-			cryptic.Key = pdb.CryptDeriveKey("RC2", "MD5", 128, new byte[8]);
+			cryptic.Key = CryptDeriveKey(password);
 
 			// Put plainBytes into a stream
 			MemoryStream inStm = new MemoryStream(plainMessage.Length * 2);
@@ -297,9 +295,7 @@ namespace Dalmemex.Tools
 			TripleDESCryptoServiceProvider cryptic = 
 				new TripleDESCryptoServiceProvider();
 			cryptic.IV = new byte[8]; // else the IV will change on every encryption
-			PasswordDeriveBytes pdb = 
-				new PasswordDeriveBytes(password, new byte[0] );
-			cryptic.Key = pdb.CryptDeriveKey("RC2", "MD5", 128, new byte[8]);
+			cryptic.Key = CryptDeriveKey(password);
 
 			// Put encryptedBytes into a stream
 			Byte[] encryptedBytes = Convert.FromBase64String(encryptedBase64);
@@ -314,6 +310,16 @@ namespace Dalmemex.Tools
 			decStm.Close();
 
 			return Encoding.UTF8.GetString(cryptoBuffer);
+		}
+
+		/// <summary>
+		/// The 128 bit key that CryptoAPI's CryptDeriveKey gives for RC2 over an MD5 hash of the
+		/// password: the hash itself. Mono has no CryptDeriveKey, so it is computed here.
+		/// </summary>
+		private static byte[] CryptDeriveKey(string password)
+		{
+			using (MD5 md5 = MD5.Create())
+				return md5.ComputeHash(new UTF8Encoding(false).GetBytes(password));
 		}
 
 		//member var...
