@@ -725,7 +725,7 @@ namespace MiviTec
                             else
                             {
                                 // OE wabethe check name
-                                OERecipient oeRecipients = OExpressWrapper.GetWABDetails(this.Handle, _rl.Receivers[i].Name);
+                                OExpressWrapper.GetWABDetails(this.Handle, _rl.Receivers[i].Name);
                             }
                         }
                     }

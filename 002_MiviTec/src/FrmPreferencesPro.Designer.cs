@@ -213,7 +213,7 @@ namespace MiviTec
             // 
             this.btnCancel.Location = new System.Drawing.Point(246, 332);
             this.btnCancel.Name = "btnCancel";
-            this.btnCancel.Size = new System.Drawing.Size(90, 23);
+            this.btnCancel.Size = new System.Drawing.Size(90, 26);
             this.btnCancel.TabIndex = 7;
             this.btnCancel.Text = "Abbrechen";
             this.btnCancel.UseVisualStyleBackColor = true;
@@ -223,7 +223,7 @@ namespace MiviTec
             // 
             this.btnSave.Location = new System.Drawing.Point(150, 332);
             this.btnSave.Name = "btnSave";
-            this.btnSave.Size = new System.Drawing.Size(90, 23);
+            this.btnSave.Size = new System.Drawing.Size(90, 26);
             this.btnSave.TabIndex = 7;
             this.btnSave.Text = "Speichern";
             this.btnSave.UseVisualStyleBackColor = true;
@@ -233,7 +233,7 @@ namespace MiviTec
             // 
             this.btnLogout.Location = new System.Drawing.Point(13, 331);
             this.btnLogout.Name = "btnLogout";
-            this.btnLogout.Size = new System.Drawing.Size(90, 23);
+            this.btnLogout.Size = new System.Drawing.Size(90, 26);
             this.btnLogout.TabIndex = 7;
             this.btnLogout.Text = "Abmelden";
             this.btnLogout.UseVisualStyleBackColor = true;

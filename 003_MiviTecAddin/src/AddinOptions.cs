@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using Dalmemex.Tools;
+using Outlook = Microsoft.Office.Interop.Outlook;
 
 
 namespace MiviTecAddin

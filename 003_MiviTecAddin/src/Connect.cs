@@ -45,6 +45,33 @@ namespace MiviTecAddin
          public void OnDisconnection(
  ext_DisconnectMode disconnectMode, ref Array custom)
          { }
+         /// <summary>
+         /// Builds the explorer bar, the mail handler and the list of folders where the buttons
+         /// stay hidden, then hooks the inspectors' and the explorer's events.
+         /// </summary>
+         public void OnStartupComplete(ref Array custom)
+         {
+             try
+             {
+                 ExB = new ExplorerBar(applicationObject.ActiveExplorer());
+                 MIH = new MailItemHandler();
+                 RestrictedFoldersList = new List<string>();
+                 foreach (Outlook.OlDefaultFolders f in new[] { Outlook.OlDefaultFolders.olFolderDeletedItems, Outlook.OlDefaultFolders.olFolderDrafts,
+                     Outlook.OlDefaultFolders.olFolderOutbox, Outlook.OlDefaultFolders.olFolderSentMail, Outlook.OlDefaultFolders.olFolderJunk })
+                     RestrictedFoldersList.Add(applicationObject.Session.GetDefaultFolder(f).Name);
+                 ieEvent = (Outlook.InspectorsEvents_Event)applicationObject.Inspectors;
+                 ieEvent.NewInspector += Inspectors_NewInspector;
+                 exEvent = (Outlook.ExplorerEvents_Event)applicationObject.ActiveExplorer();
+                 exEvent.SelectionChange += Connect_SelectionChange;
+                 exEvent.FolderSwitch += Connect_FolderSwitch;
+                 exEvent.Close += Connect_Close;
+             }
+             catch (Exception ex)
+             {
+                 if (ExB != null && ExB._AddinOptions != null)
+                     Tools.Logger.Current.Log("OnStartupComplete: " + ex.ToString(), ExB._AddinOptions.UseDebug);
+             }
+         }
          public void OnAddInsUpdate(ref Array custom) { }
          public void OnBeginShutdown(ref Array custom) { }
          #endregion

@@ -18,6 +18,26 @@ namespace MiviTecAddin
             ExecFileName = string.Empty;
         }
         /// <summary>
+        /// Hooks Reply of the selected gateway mail; a reply to it goes to that recipient.
+        /// </summary>
+        public void BindEvents(Outlook.ItemEvents_Event mailItem, string recip)
+        {
+            mailEvents = mailItem;
+            _recip = recip;
+            mailEvents.Reply += mailEvents_Reply;
+        }
+        /// <summary>
+        /// Unhooks the bound mail, if any.
+        /// </summary>
+        public void FreeEvents()
+        {
+            if (mailEvents != null)
+            {
+                mailEvents.Reply -= mailEvents_Reply;
+                mailEvents = null;
+            }
+        }
+        /// <summary>
         /// Handles Reply on a bound mail: the draft reply Outlook created is deleted and the reply
         /// goes to the messaging program instead, with the recipient taken from the original
         /// subject.

@@ -490,7 +490,7 @@ namespace MiviTecAddin
                     // Process Options-reminder-message
                     string tmpRem = _AddinOptions.ReminderText.Replace("#SUBJECT#", Y.Subject).Replace("#START#",Y.Start.ToString()).Replace("#BODY#",Y.Body);
                     // cut to 160 len
-                    if (_AddinOptions.Max160Letters = tmpRem.Length > 160) tmpRem = tmpRem.Substring(0, 160);
+                    if (_AddinOptions.Max160Letters && tmpRem.Length > 160) tmpRem = tmpRem.Substring(0, 160);
                     // Create Textfile
                     string CaseText = "Textpath=" + WriteToTextfile(tmpRem) + " SendDate=\"" + (Y.Start.AddMinutes(-1 * Convert.ToDouble(Y.ReminderMinutesBeforeStart))).ToString() + "\"" + " GUID=" + Y.EntryID;
                     if (_AddinOptions.PreferedMobileNo.Length > 0)

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using MAPI33;
 using MAPI33.MapiTypes;
+using Message = MAPI33.Message;
 
 namespace mapi_samples
 {
