@@ -87,6 +87,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ProxyLoginFromTheDialogIsUsed()
+		{
+			string dir = Path.GetDirectoryName(Application.ExecutablePath);
+			File.Delete(Path.Combine(dir, "proxy.txt"));
+			File.Delete(Path.Combine(dir, "proxy_crypt.txt"));
+			using (LoginProxy proxy = new LoginProxy("anna", "geheim"))
+			{
+				WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", proxy.Port);
+				MiviTecFormsTests.OnDialog("frmProxy", f =>
+				{
+					MiviTecFormsTests.Get<TextBox>(f, "tbUser").Text = "anna";
+					MiviTecFormsTests.Get<TextBox>(f, "tbPassword").Text = "geheim";
+					MiviTecFormsTests.Get<Button>(f, "btnOk").PerformClick();
+				});
+				Dalmemex.Tools.CheckProxyAut cpa = new Dalmemex.Tools.CheckProxyAut("http://gateway.example/service.asmx", false);
+				Assert.False(cpa.Cancel);
+				Assert.Equal(1, proxy.Authorized);
+			}
+		}
+
+		[Fact]
 		public void UnreadableProxyCryptTxtIsDeleted()
 		{
 			string crypt = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "proxy_crypt.txt");

@@ -13,7 +13,7 @@ namespace Tests
 	{
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-		static T Get<T>(object o, string name)
+		internal static T Get<T>(object o, string name)
 		{
 			return (T)o.GetType().GetField(name, Private).GetValue(o);
 		}
@@ -26,7 +26,7 @@ namespace Tests
 		/// <summary>
 		/// Runs act on the window of the given type once a modal loop shows it.
 		/// </summary>
-		static void OnDialog(string typeName, Action<Form> act)
+		internal static void OnDialog(string typeName, Action<Form> act)
 		{
 			Timer t = new Timer { Interval = 200 };
 			t.Tick += (s, e) =>

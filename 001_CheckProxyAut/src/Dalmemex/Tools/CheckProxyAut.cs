@@ -81,7 +81,7 @@ namespace Dalmemex.Tools
 						
 						if (_lo.User != null && _lo.User.Length > 0)
 						{
-							Proxy = GlobalProxySelection.GetEmptyWebProxy();
+							Proxy = GlobalProxySelection.Select;
 							Credentials = new NetworkCredential(_lo.User,_lo.Password,_lo.Domain);
 							Proxy.Credentials = Credentials;
 							GlobalProxySelection.Select = Proxy;
