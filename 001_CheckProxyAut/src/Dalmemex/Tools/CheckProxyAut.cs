@@ -327,7 +327,7 @@ namespace Dalmemex.Tools
 		public ICredentials Credentials;
 		public IWebProxy Proxy;
 		private WebClient myWeb;
-		public static Regex regex = new Regex(@"http://(?<User>.*):(?<Pass>.*)@(?<Host>.*):(?<Port>.*)|http://(?<Host>.*):(?<Port>.*)",RegexOptions.Compiled | RegexOptions.CultureInvariant | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.Multiline);
+		public static Regex regex = new Regex(@"http://(?<User>.*?):(?<Pass>.*)@(?<Host>.*):(?<Port>.*)|http://(?<Host>.*):(?<Port>.*)",RegexOptions.Compiled | RegexOptions.CultureInvariant | RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.Multiline);
 		private const string CryptPW = "PROXY_CRYPT_PASSWORD_PLACEHOLDER";
 		private global::CheckProxyAut.Login _lo;
 		private int _Count;
