@@ -64,12 +64,12 @@ namespace Tests
 		{
 			using(Gateway gw = new Gateway("", "g1\t01711\n"))
 			{
-				FrmMain frm = Open("recip=0171 2222222");
+				FrmMain frm = Open("recip=0171 2222222", "guid=r1");
 				Get<RichTextBox>(frm, "tbSmsText").Text = "Hallo";
 				Get<CheckBox>(frm, "cbSignature").Checked = true;
 				Assert.Equal("10 Zeichen (5 Signaturzeichen)", Get<Label>(frm, "lblCharCount").Text);
 				Click(frm, "tsbSendSms_Click");
-				Assert.Matches("^01711\t01712222222\t.*\t0\t\t0\tHallo Anna$", gw.Outbox.Trim());
+				Assert.Matches("^01711\t01712222222\t.*\t0\tr1\t0\tHallo Anna$", gw.Outbox.Trim());
 				Assert.True(frm.IsDisposed);
 			}
 		}
@@ -105,6 +105,28 @@ namespace Tests
 				Assert.EndsWith("\tBEGIN:VCARD\\r\\nFN:Hans Muster\\r\\nTEL;CELL:0171 3\\r\\nEND:VCARD", gw.Outbox.Trim());
 				// the argument files are deleted with the window
 				Assert.False(File.Exists(card));
+			}
+		}
+
+		[Fact]
+		public void AddressBookAddsPeopleAndListMembers()
+		{
+			File.WriteAllText(Path.Combine(AppConfig.ProgramFolder, "addressbook.txt"),
+				"Carla;Ohne;;0171 3333333\n*Team;Anna Berg;Bernd Roth\nAnna;Berg;;0171 1111111\nBernd;Roth;;0171 2222222\nDora;Dorn;;0171 4444444\n");
+			using(new Gateway("", "g1\t01711\n"))
+			{
+				FrmMain frm = Open();
+				// typed, not yet read from the box
+				Get<RichTextBox>(frm, "tbTo").Text = "0171 5555555";
+				OnDialog("Picker", f =>
+				{
+					foreach(int i in new[] { 0, 1, 4 })
+						Get<ListBox>(f, "list").SetSelected(i, true);
+					f.DialogResult = DialogResult.OK;
+				});
+				Click(frm, "tsbAddressBook_Click");
+				Assert.Equal("01715555555; Carla Ohne (01713333333); Anna Berg (01711111111); Bernd Roth (01712222222); Dora Dorn (01714444444)", Get<RichTextBox>(frm, "tbTo").Text);
+				frm.Close();
 			}
 		}
 

@@ -4,10 +4,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Dalmemex.SMS.ZALLADEX.vCalToPDU;
+using mapi_samples;
 using Microsoft.Win32;
 using MiviTec;
 using MiviTec.logic;
@@ -193,6 +195,18 @@ namespace Tests
 				Assert.Equal("Bernd Roth (01712222222); Niemand", rtb.Text);
 				Assert.False(rl.Receivers[1].Resolved);
 			}
+		}
+
+		[Fact]
+		public void MapiMailIsSubmittedToOutbox()
+		{
+			string outbox = Path.Combine(AppConfig.ProgramFolder, "outbox");
+			if(Directory.Exists(outbox))
+				Directory.Delete(outbox, true);
+			MapiWrapper mw = new MapiWrapper(null);
+			mw.MapiConnected = true;
+			Assert.True(mw.CreateEMail("Anna Berg", "anna@x.example", "Betreff", "Hallo"));
+			Assert.Equal("To: Anna Berg <anna@x.example>\nSubject: Betreff\n\nHallo", File.ReadAllText(Directory.GetFiles(outbox).Single()));
 		}
 
 		[Fact]

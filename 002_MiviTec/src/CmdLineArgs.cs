@@ -15,7 +15,7 @@ namespace MiviTec
 		private string[] _args = new string[0];
 		/// <summary>
 		/// Only the exact value "false", in any case, switches this off. Any other value, or no
-		/// tchuck argument at all, leaves it true.
+		/// tchuck argument at all, leaves it true; of several, the last decides.
 		/// </summary>
 		private bool _tchuck = true;	// default value is true
 		private string _recip = "";
@@ -134,10 +134,9 @@ namespace MiviTec
 		private void ParseTchuck(string str)
 		{
 			// only for tchucking!
-			if(str.ToLower().StartsWith("tchuck") && str.IndexOf("=") > 0
-				&& str.Substring(str.IndexOf("=")+1).ToLower() == "false")
+			if(str.ToLower().StartsWith("tchuck") && str.IndexOf("=") > 0)
 			{
-				this._tchuck = false;
+				this._tchuck = str.Substring(str.IndexOf("=")+1).ToLower() != "false";
 			}
 		}
 

@@ -389,7 +389,7 @@ namespace MiviTec
                     // it.
                     if (sUrl.ToLower().Contains(sPlaceHolder)) //Username automatisch einfügen
                     {
-                        int index = sUrl.IndexOf(sPlaceHolder);
+                        int index = sUrl.ToLower().IndexOf(sPlaceHolder);
                         int cnt = sPlaceHolder.Length;
                         sUrl = sUrl.Substring(0, index + cnt) + UserRegOptions.Current.Serial + sUrl.Substring(index + cnt);
                     }
@@ -553,6 +553,9 @@ namespace MiviTec
             // the earlier fill are used.
             _rl.UpdateReceivers(tbTo.Text);
             message.ReceiverList = _rl;
+            // A reminder started from Outlook carries the appointment's GUID, so the gateway
+            // replaces the reminder sent for it before.
+            message.Guid = Program.Arguments.Guid;
 
             string sSuccess = SmsBL.Current.SendSMS(message);
             // A null or empty result from SendSMS means success. Any other string is treated as an
@@ -583,6 +586,9 @@ namespace MiviTec
             string curDir = Directory.GetCurrentDirectory();
             try
             {
+                // The box may hold text typed since it was last read (a toolbar click does not
+                // leave it), so the receivers are read from it before the chosen ones are added.
+                _rl.UpdateReceivers(tbTo.Text);
                 if (UserRegOptions.Current.IsOutlook == true)
                 {
                     // MapiEx-Interface

@@ -24,6 +24,8 @@ namespace MiviTec
 				{
 					Debug.WriteLine("Unable to start application due to false parameters: " + ex.Message);
 					Debug.WriteLine(CmdLineArgs.GetUsage());
+					MessageBox.Show("Die Applikation kann wegen falscher Parameter nicht gestartet werden.\r\n" + ex.Message + "\r\n" + CmdLineArgs.GetUsage());
+					return;
 				}
 
 				// tchuck=false sends directly from the arguments without opening any window. The

@@ -182,7 +182,7 @@ namespace MiviTec
                 else
                 {
                     Receiver tempRec = new Receiver( aEntry[ 0 ], aEntry[ 2 ] );
-                    NormalizeMobileNumber();
+                    tempRec.NormalizeMobileNumber();
                     m_NewReceiverList.Add( tempRec );
                 }
             }

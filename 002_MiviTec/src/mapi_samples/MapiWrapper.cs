@@ -78,7 +78,7 @@ namespace mapi_samples
 
         /// <summary>
         /// Resolves the name against the address book and opens its details dialog. Does nothing
-        /// when not connected.
+        /// when not connected or when the name does not resolve.
         /// </summary>
         public void OpenAddressBook( IntPtr handle, string receipient )
         {
@@ -102,7 +102,9 @@ namespace mapi_samples
                 input[0].PropVals[1] = new MapiString( Tags.PR_EMAIL_ADDRESS_A, "" );
                 input[0].PropVals[2] = new MapiString( Tags.PR_MOBILE_TELEPHONE_NUMBER_A, "" );
 
-                ab.ResolveName(handle, 0, null, ref input);	// no address list
+                hr = ab.ResolveName(handle, 0, null, ref input);	// no address list
+                if ( hr != Error.SUCCESS )
+                    return;
 
                 ENTRYID[] eidArray = GetEntryIdsFromABEntries( input );
 
@@ -185,7 +187,8 @@ namespace mapi_samples
 
                 msgStore = (IMsgStore)objEntry;
 
-                ((IUnknown)objEntry).Dispose(); objEntry = null;
+                // msgStore holds the store from here on; the finally block releases it.
+                objEntry = null;
 
                 // ------------------------------------------------------------------------
                 // Gets PR_IPM_OUTBOX_ENTRYID property.
@@ -213,7 +216,8 @@ namespace mapi_samples
 
                 oOutboxFolder = (IMAPIFolder)objEntry;
                 
-                ((IUnknown)objEntry).Dispose(); objEntry = null;
+                // oOutboxFolder holds the folder from here on; the finally block releases it.
+                objEntry = null;
 
                 // ------------------------------------------------------------------------
                 // Gets PR_IPM_SENTMAIL_ENTRYID property.
@@ -485,7 +489,7 @@ namespace mapi_samples
         /// <summary>
         /// Opens each address book entry, collects name, mail address and mobile number, and
         /// expands distribution lists. Returns null when not connected and an empty array when the
-        /// address book cannot be opened.
+        /// address book cannot be opened. An error while reading the entries is thrown to the caller.
         /// </summary>
         private string[][] NormalizeAddressEnties( ENTRYID[] eids )
         {
@@ -608,7 +612,7 @@ namespace mapi_samples
                                         }
                                     }
 
-                                    ((IUnknown)mu).Dispose(); mu = null;
+                                    ((IUnknown)mu).Dispose(); mu = null; entry = null;
                                 }
                                 else if ( t == MAPI.TYPE.DISTLIST )
                                 {
@@ -641,9 +645,8 @@ namespace mapi_samples
                                         }
 
                                         // The members of the distribution list are normalised
-                                        // recursively, and their records are what this call
-                                        // returns.
-                                        return NormalizeAddressEnties(entries);
+                                        // recursively, and their records join this call's records.
+                                        RetVal.AddRange( NormalizeAddressEnties(entries) );
                                     }
                                     finally
                                     {
@@ -654,6 +657,7 @@ namespace mapi_samples
                                         if ( dl != null )
                                         {
                                             ((IUnknown)dl).Dispose();
+                                            entry = null;
                                         }
                                     }
                                 }
@@ -665,12 +669,12 @@ namespace mapi_samples
                         if ( rec[2] != null && rec[2].Length > 0 )
                             RetVal.Add( rec );
 
-                        ((IUnknown)entry).Dispose(); entry = null;
+                        if ( entry != null )
+                            ((IUnknown)entry).Dispose();
+                        entry = null;
                     }
                 }
             }
-            catch
-            {}
             finally
             {
                 if ( ab != null )

@@ -128,7 +128,8 @@ namespace MAPI33
 	}
 
 	/// <summary>
-	/// An object with properties. Properties that it lacks come back as MapiError values.
+	/// An object with properties. Properties that it lacks come back as MapiError values. Once
+	/// released (Dispose) it can't be used any more, as a released MAPI object.
 	/// </summary>
 	public class MAPIProp : IMAPIProp
 	{
@@ -136,6 +137,13 @@ namespace MAPI33
 		public enum FLAGS { KEEP_OPEN_READONLY = 1, KEEP_OPEN_READWRITE = 2, FORCE_SAVE = 4 }
 
 		internal Dictionary<Tags, Value> Props = new Dictionary<Tags, Value>();
+		bool released;
+
+		internal void Check()
+		{
+			if ( released )
+				throw new ObjectDisposedException( GetType().Name );
+		}
 
 		internal void Set( Tags tag, string value )
 		{
@@ -151,6 +159,7 @@ namespace MAPI33
 
 		public Error GetProps( Tags[] tags, int flags, out Value[] values )
 		{
+			Check();
 			values = tags.Select( Get ).ToArray();
 			return values.Any( v => v is MapiError ) ? Error.ErrorsReturned : Error.SUCCESS;
 		}
@@ -165,7 +174,7 @@ namespace MAPI33
 
 		public Error SaveChanges( FLAGS flags ) { return Error.SUCCESS; }
 
-		public void Dispose() {}
+		public void Dispose() { released = true; }
 	}
 
 	/// <summary>
@@ -247,6 +256,7 @@ namespace MAPI33
 
 		public Error OpenEntry( ENTRYID eid, Guid iface, FLAGS flags, out MAPI.TYPE type, out IUnknown entry )
 		{
+			Check();
 			string id = eid == null ? "" : eid.ToString();
 			type = MAPI.TYPE.FOLDER;
 			entry = id.StartsWith( "F:" ) ? new MAPIFolder( Path.Combine( MAPI.Folder, id.Substring( 2 ) ) ) : null;
@@ -262,6 +272,7 @@ namespace MAPI33
 
 		public Error CreateMessage( Guid iface, int flags, out IMessage message )
 		{
+			Check();
 			message = new Message { Folder = this };
 			return Error.SUCCESS;
 		}
