@@ -22,6 +22,7 @@ namespace Tests
     {
         static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
         static readonly string LongBody = new string('x', 200);
+        static readonly string UserIni = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/MiviTec/" + Environment.UserName.Replace(" ", "") + "Addin.ini";
         static readonly string[] Store = {
             "contact", "FullName=Hans Muster", "FirstName=Hans", "LastName=Muster", "CompanyName=Muster GmbH",
             "Email1Address=hans@muster.example", "MobileTelephoneNumber=+49 171 1234567",
@@ -44,7 +45,7 @@ namespace Tests
             Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalmemex\ZALLADEX\", "EXECFILE", "MiviTec.exe");
             Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalmemex\", "SMS4OLPRO", "1");
             Registry.SetValue(@"HKEY_CURRENT_USER\Software\Dalmemex\ZALLADEX\", "GUID", "G-1");
-            File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/MiviTec/" + Environment.UserName.Replace(" ", "") + "Addin.ini");
+            File.Delete(UserIni);
             Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Office\Outlook\Addins\MiviTecAddin.Connect", "LoadBehavior", 3);
             Host.LoadStore(H.App.Session, Store);
             H.LoadAddIns(Dir + "MiviTecAddin.dll");
@@ -221,6 +222,7 @@ namespace Tests
         [Fact]
         public void Options_DialogSavesWhatReloadReads()
         {
+            C.ExB._AddinOptions.vCalUserDefined.Add("X-CAL");
             Dialogs(() => H.Do("click Optionen"), f =>
             {
                 f.Controls["txtReminderText"].Text = "Termin: #SUBJECT#\r\num #START#";
@@ -236,7 +238,18 @@ namespace Tests
             Assert.Equal("Termin: #SUBJECT#\r\num #START#", ao.ReminderText);
             Assert.Equal(new object[] { false, 0, "0170 2", false, true, true }, new object[] { ao.Max160Letters, ao.Language, ao.PreferedMobileNo, ao.vCardUseEmail, ao.vCalUseLoca, ao.vCardUseName });
             Assert.Equal(new[] { "X-FOO", "X-BAR" }, ao.vCardUserDefined);
+            Assert.Equal(new[] { "X-CAL" }, ao.vCalUserDefined);
             Assert.Equal("Send SMS", ao.LF.GetValue("Buttons", "SendSMS", ""));
+        }
+
+        [Fact]
+        public void Options_UnreadableUserFileIsReportedAndTextsStayAvailable()
+        {
+            File.WriteAllText(UserIni, "Language=deutsch\r\n");
+            AddinOptions ao = null;
+            List<string> texts = Dialogs(() => ao = new AddinOptions(Dir, "MiviTec.exe", "1"), f => f.DialogResult = DialogResult.OK);
+            Assert.StartsWith("Fehler beim Laden der Einstellungen.\r\nSystem.FormatException", texts.Single());
+            Assert.Equal("SMS senden", ao.LF.GetValue("Buttons", "SendSMS", ""));
         }
 
         [Fact]

@@ -101,13 +101,15 @@ namespace MiviTecAddin
                     File.Create(AddinIniFileName).Close();
                 else
                 {
-                    sr = new StreamReader(AddinIniFileName);
-                    while (!sr.EndOfStream)
+                    using (sr = new StreamReader(AddinIniFileName))
                     {
-                        readLine = sr.ReadLine();
-                        FillProperty(readLine);
+                        while (!sr.EndOfStream)
+                        {
+                            readLine = sr.ReadLine();
+                            FillProperty(readLine);
+                        }
+                        sr.Close();
                     }
-                    sr.Close();
                 }
 
                 // LF is created only after the user file is read, because Language comes from that
@@ -137,9 +139,14 @@ namespace MiviTecAddin
             catch (Exception ex)
             {
                 // A missing file is not reported to the user. Any other failure is shown together
-                // with the exception text.
+                // with the exception text. A failure in the user file comes before LF is made, so
+                // LF is made here then, from the Language read so far.
                 if(!ex.ToString().Contains("System.IO.FileNotFoundException"))
+                {
+                    if (LF == null)
+                        LF = new LanguageFinder(Language, RunPath);
                     MessageBox.Show(LF.GetValue("ErrorMessages", "OnOptionsLoadError", "Error while loading options.\r\n") + ex.ToString());
+                }
             }
         }
         
@@ -300,6 +307,10 @@ namespace MiviTecAddin
                     {
                         vCardUserDefined.Add(tmp[1]);
                     }
+                    else if (tmp[0] == "vCalUserDef")
+                    {
+                        vCalUserDefined.Add(tmp[1]);
+                    }
                 }
             }
         }
@@ -329,6 +340,10 @@ namespace MiviTecAddin
             for (int i = 0; i < vCardUserDefined.Count; i++)
             {
                 sw.WriteLine("vCardUserDef=" + vCardUserDefined[i]);
+            }
+            for (int i = 0; i < vCalUserDefined.Count; i++)
+            {
+                sw.WriteLine("vCalUserDef=" + vCalUserDefined[i]);
             }
             for (int i = 0; i < CalenderFolderIDs.Count; i++)
             {

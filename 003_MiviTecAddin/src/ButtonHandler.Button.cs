@@ -20,10 +20,11 @@ namespace MiviTecAddin
             Btn.Tag = Tag;
             Btn.TooltipText = ToolTip;
             Btn.Visible = Visible;
-            // Only an existing image file gives the button a picture.
-            Image img = GetImage(ImageTag);
-            if (img != null)
-                Btn.Picture = ImageConverter.Convert(img);
+            // Only an existing image file gives the button a picture; the picture holds its own
+            // copy, so the image is released.
+            using (Image img = GetImage(ImageTag))
+                if (img != null)
+                    Btn.Picture = ImageConverter.Convert(img);
             // The handler is kept so the same delegate can be unhooked in FreeEvent.
             ckl = Click;
             CBBE = (_CommandBarButtonEvents_Event)Btn;

@@ -177,7 +177,7 @@ namespace MiviTecAddin
                          // The recipient is the text after the first opening parenthesis with
                          // closing ones removed, e.g. "AW: SMS (0171)" gives "0171". With no
                          // parenthesis IndexOf gives -1, so the whole trimmed subject is used.
-                         string recip=(msgSubject.Trim().Substring(msgSubject.IndexOf('(') + 1)).Replace(")",String.Empty);
+                         string recip=(msgSubject.Trim().Substring(msgSubject.Trim().IndexOf('(') + 1)).Replace(")",String.Empty);
                          //resitriert item events für emailhandler
                          MIH.BindEvents(selection as Outlook.ItemEvents_Event, recip);
                      }
@@ -357,23 +357,28 @@ namespace MiviTecAddin
             stdole.IPictureDisp retVal = null;
             if (control.Id == "btnSendSMS")
             {
-                retVal = ImageConverter.Convert(GetImage("LSendSMS"));
+                using (Image img = GetImage("LSendSMS"))
+                    retVal = ImageConverter.Convert(img);
             }
             else if (control.Id == "btnSendReminderAsText")
             {
-                retVal = ImageConverter.Convert(GetImage("LSendReminderAsText"));
+                using (Image img = GetImage("LSendReminderAsText"))
+                    retVal = ImageConverter.Convert(img);
             }
             else if (control.Id == "btnSendReminderAsVCal")
             {
-                retVal = ImageConverter.Convert(GetImage("LSendReminderAsVCal"));
+                using (Image img = GetImage("LSendReminderAsVCal"))
+                    retVal = ImageConverter.Convert(img);
             }
             else if (control.Id == "btnSendVCard")
             {
-                retVal = ImageConverter.Convert(GetImage("LSendVCard"));
+                using (Image img = GetImage("LSendVCard"))
+                    retVal = ImageConverter.Convert(img);
             }
             else if (control.Id == "btnOptions")
             {
-                retVal = ImageConverter.Convert(GetImage("LOptions"));
+                using (Image img = GetImage("LOptions"))
+                    retVal = ImageConverter.Convert(img);
             }
             return retVal;
         }

@@ -15,7 +15,8 @@ namespace MiviTecAddin.Tools
         private string logpath;
 
         /// <summary>
-        /// The lock makes sure concurrent first calls to Current create only one shared Logger.
+        /// The lock makes sure concurrent first calls to Current create only one shared Logger,
+        /// and that concurrent Log calls write to the file one at a time.
         /// </summary>
         private static readonly object padlock=new object();
         private static Logger instance=null;
@@ -93,7 +94,8 @@ namespace MiviTecAddin.Tools
             // break, so the file begins with an empty line and entries carry only the short time.
             if (yousure)
             {
-                File.AppendAllText(LogFilePath, Environment.NewLine + DateTime.Now.ToShortTimeString() + " - " + message);
+                lock (padlock)
+                    File.AppendAllText(LogFilePath, Environment.NewLine + DateTime.Now.ToShortTimeString() + " - " + message);
 
             }
         }
