@@ -108,7 +108,6 @@ namespace MiviTecAddin
                             readLine = sr.ReadLine();
                             FillProperty(readLine);
                         }
-                        sr.Close();
                     }
                 }
 
