@@ -96,11 +96,11 @@ namespace Dalmemex.Tools
 						}
 						catch (Exception e)
 						{
-							if (e.InnerException != null && e.InnerException.Message.ToString().IndexOf("(407)") > -1)
+							if (e.InnerException != null && e.InnerException.Message.IndexOf("(407)") > -1)
 							{
 								throw new WebException(e.InnerException.Message,e.InnerException, WebExceptionStatus.ProtocolError, null);
 							}
-							else if (e.Message != null && e.Message.ToString().IndexOf("(407)") > -1)
+							else if (e.Message != null && e.Message.IndexOf("(407)") > -1)
 							{
 
 								throw new WebException(e.Message,null,  WebExceptionStatus.ProtocolError, null);
