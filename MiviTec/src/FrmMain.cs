@@ -9,7 +9,7 @@ namespace MiviTec
     public partial class FrmMain : Form
     {
         bool _bIsDataSms;
-        System.Windows.Forms.Timer t;
+        System.Windows.Forms.Timer _tmrRegData;
         ReceiverList _rl;
         string _sCharCountString;
         string _sSmsCountString;
@@ -34,13 +34,12 @@ namespace MiviTec
             if (tbTo.Text.Length > 0)
             {
                 // This is a one-shot timer (AutoReset is false) that moves focus to the text 100
-                // ms after Load. It runs on a thread-pool thread, not the UI thread. The local
-                // variable hides the field t, so the form timer used below is untouched.
-                System.Timers.Timer t = new System.Timers.Timer();
-                t.AutoReset = false;
-                t.Interval = 100;
-                t.Elapsed += new System.Timers.ElapsedEventHandler(t_Elapsed);
-                t.Start();
+                // ms after Load. It runs on a thread-pool thread, not the UI thread.
+                System.Timers.Timer tmrFocus = new System.Timers.Timer();
+                tmrFocus.AutoReset = false;
+                tmrFocus.Interval = 100;
+                tmrFocus.Elapsed += new System.Timers.ElapsedEventHandler(tmrFocus_Elapsed);
+                tmrFocus.Start();
             }
 
             if (AppRegOptions.Current.IsPro)
@@ -51,7 +50,7 @@ namespace MiviTec
         }
 
         // Ermöglicht den Fokus
-        private void t_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        private void tmrFocus_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             // This runs off the UI thread, so the focus call goes through the helper instead of
             // calling tbSmsText.Focus() directly.
@@ -105,21 +104,21 @@ namespace MiviTec
             // once the form is showing. Send stays disabled until UserLoggedIn succeeds.
             if (!UserLoggedIn())
             {
-                // t_Tick -> Formular schließen
-                t = new System.Windows.Forms.Timer();
-                t.Interval = 500;
-                t.Tick += new EventHandler(t_Tick);
-                t.Start();
+                // tmrRegData_Tick -> Einstellungen öffnen
+                _tmrRegData = new System.Windows.Forms.Timer();
+                _tmrRegData.Interval = 500;
+                _tmrRegData.Tick += new EventHandler(tmrRegData_Tick);
+                _tmrRegData.Start();
             }
             else
                 tsbSendSms.Enabled = true;
         }
 
-        private void t_Tick(object sender, EventArgs e)
+        private void tmrRegData_Tick(object sender, EventArgs e)
         {
             // The timer is stopped before the modal dialog opens so that Tick cannot fire again
             // while the dialog is showing.
-            t.Stop();
+            _tmrRegData.Stop();
             miPreferencesRegData_Click(sender, e);
         }
 

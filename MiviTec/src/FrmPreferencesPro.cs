@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using MiviTec;
 
 namespace MiviTec
 {
@@ -110,46 +109,41 @@ namespace MiviTec
 
         private void btnSave_Click(object sender, EventArgs e)
         {
-            bool bCheck = true;
-
             // A GUID is created before the first save and kept on later saves.
             if (UserRegOptions.Current.Guid == null || UserRegOptions.Current.Guid.Length == 0)
             {
                 UserRegOptions.Current.Guid = Guid.NewGuid().ToString();
             }
            
-            if (bCheck)
+            if (!CheckSender(tbSender.Text))
             {
-                if (!CheckSender(tbSender.Text))
-                {
-                    // Returning here leaves the dialog open so the sender can be corrected.
-                    return; //not saved
-                }
+                // Returning here leaves the dialog open so the sender can be corrected.
+                return; //not saved
+            }
 
-                UserRegOptions.Current.Serial = tbSerialNumber.Text.Trim();
-                UserRegOptions.Current.Name = tbUserName.Text.Trim();
+            UserRegOptions.Current.Serial = tbSerialNumber.Text.Trim();
+            UserRegOptions.Current.Name = tbUserName.Text.Trim();
 
-                string strResult = "";
+            string strResult = "";
 
-                // Registration is attempted only when an account ID is entered. Otherwise the name
-                // and ID are saved without a server call.
-                if (tbSerialNumber.Text != null && tbSerialNumber.Text.Trim().Length > 0)
-                {
-                    strResult = SmsBL.Current.SendSMSRegistration(tbSender.Text.Trim(), tbPassword.Text.Trim());
-                }
-                
-                // A non-empty result means the registration failed, so the stored registration
-                // data is wiped.
-                if (strResult != null && strResult.Length > 0)
-                {
-                    // reset the register data
-                    UserRegOptions.Current.Serial = "";
-                    UserRegOptions.Current.Name = "";
-                    UserRegOptions.Current.Guid = "";
+            // Registration is attempted only when an account ID is entered. Otherwise the name
+            // and ID are saved without a server call.
+            if (tbSerialNumber.Text != null && tbSerialNumber.Text.Trim().Length > 0)
+            {
+                strResult = SmsBL.Current.SendSMSRegistration(tbSender.Text.Trim(), tbPassword.Text.Trim());
+            }
+            
+            // A non-empty result means the registration failed, so the stored registration
+            // data is wiped.
+            if (strResult != null && strResult.Length > 0)
+            {
+                // reset the register data
+                UserRegOptions.Current.Serial = "";
+                UserRegOptions.Current.Name = "";
+                UserRegOptions.Current.Guid = "";
 
-                    System.Diagnostics.Debug.WriteLine("Unable to register: " + strResult);
-                    MessageBox.Show(AppData.Current.GetLanguageValue(this.GetType().Name, "msgregistererror", "Sie konnten leider nicht registriert werden. Bitte wenden Sie sich an den Administrator."));
-                }
+                System.Diagnostics.Debug.WriteLine("Unable to register: " + strResult);
+                MessageBox.Show(AppData.Current.GetLanguageValue(this.GetType().Name, "msgregistererror", "Sie konnten leider nicht registriert werden. Bitte wenden Sie sich an den Administrator."));
             }
 
             this.Close();
@@ -157,9 +151,6 @@ namespace MiviTec
 
         private void cbCountryCode_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string countries = AppData.Current.GetLanguageValue("Preferences", "cbcountry", "Deutschland (+49)");
-            string[] country = countries.Split(new char[] { ';' });
-
             // The index is used as is against SupportedLanguageCodes, so both lists must have the
             // same length and order.
             UserRegOptions.Current.LandPrefix = AppConfig.Current.SupportedLanguageCodes[cbCountryCode.SelectedIndex];

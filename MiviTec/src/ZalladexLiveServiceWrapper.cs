@@ -14,9 +14,9 @@ namespace MiviTec
 		/// </summary>
 		protected override WebRequest GetWebRequest(Uri uri)
 		{
-			WebRequest uriObj = base.GetWebRequest(uri);
-			((HttpWebRequest)uriObj).KeepAlive=false;
-			return uriObj;
+			WebRequest webRequest = base.GetWebRequest(uri);
+			((HttpWebRequest)webRequest).KeepAlive=false;
+			return webRequest;
 		}
 	}
 }

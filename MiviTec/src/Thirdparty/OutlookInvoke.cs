@@ -36,19 +36,19 @@ namespace MiviTec.Thirdparty
             catch
             {
             }
-            int iTemp = 12;
+            int iVersion = 12;
             // Fallback probe: tries versioned ProgIDs "Outlook.Application.12" up to ".20" in turn
             // and stops after the first that resolves, so the newest is not preferred.
             while (objClassType == null)
             {
                 try
                 {
-                    objClassType = Type.GetTypeFromProgID(progId + "." + iTemp++);
+                    objClassType = Type.GetTypeFromProgID(progId + "." + iVersion++);
                 }
                 catch
                 {
                 }
-                if (iTemp > 20)
+                if (iVersion > 20)
                     break;
             }
             // Only reached when every probe above failed. The ".14" ProgID lies inside the 12–20
@@ -68,12 +68,12 @@ namespace MiviTec.Thirdparty
                 // Starts or attaches to Outlook. COM failures here and in the calls below
                 // propagate to the caller rather than returning false.
                 object objInstance = Activator.CreateInstance(objClassType);
-                Type calType;
-                object objCalendar;
+                Type mailType;
+                object objMail;
 
                 // CreateItem = 0 = olMailItem
-                objCalendar = objClassType.InvokeMember("CreateItem", BindingFlags.InvokeMethod, null, objInstance, new object[] { 0 });
-                calType = objCalendar.GetType();
+                objMail = objClassType.InvokeMember("CreateItem", BindingFlags.InvokeMethod, null, objInstance, new object[] { 0 });
+                mailType = objMail.GetType();
                 var recipients = new StringBuilder();
 
                 foreach (var re in mm.To)
@@ -83,18 +83,18 @@ namespace MiviTec.Thirdparty
 
                 // With no To recipients the property is left unset, and Send still runs.
                 if (recipients.Length > 0)
-                    calType.InvokeMember("To", BindingFlags.SetProperty, null, objCalendar, new object[] { recipients.ToString() });
+                    mailType.InvokeMember("To", BindingFlags.SetProperty, null, objMail, new object[] { recipients.ToString() });
 
-                calType.InvokeMember("Subject", BindingFlags.SetProperty, null, objCalendar, new object[] { mm.Subject });
+                mailType.InvokeMember("Subject", BindingFlags.SetProperty, null, objMail, new object[] { mm.Subject });
                 if (mm.IsBodyHtml)
-                    calType.InvokeMember("HTMLBody", BindingFlags.SetProperty, null, objCalendar, new object[] { mm.Body });
+                    mailType.InvokeMember("HTMLBody", BindingFlags.SetProperty, null, objMail, new object[] { mm.Body });
                 else
-                    calType.InvokeMember("Body", BindingFlags.SetProperty, null, objCalendar, new object[] { mm.Body });
+                    mailType.InvokeMember("Body", BindingFlags.SetProperty, null, objMail, new object[] { mm.Body });
                 
                 string filename;
                 byte[] FileData = new Byte[1024];
                 var filenames = new List<string>();
-                object attaches = calType.InvokeMember("Attachments", BindingFlags.GetProperty, null /* no special binding rqmts */, objCalendar, null);
+                object attaches = mailType.InvokeMember("Attachments", BindingFlags.GetProperty, null /* no special binding rqmts */, objMail, null);
                 var attType = attaches.GetType();
 
                 foreach (Attachment att in mm.Attachments)
@@ -125,7 +125,7 @@ namespace MiviTec.Thirdparty
                     attType.InvokeMember("Add", BindingFlags.InvokeMethod, null, attaches, new object[] { filename, 1, 1, att.Name });
 
                 }
-                calType.InvokeMember("Send", BindingFlags.InvokeMethod, null /* no special binding rqmts */, objCalendar, new object[] { });
+                mailType.InvokeMember("Send", BindingFlags.InvokeMethod, null /* no special binding rqmts */, objMail, new object[] { });
 
                 // Temp files are deleted only after Send. If anything throws earlier, they stay in
                 // the temp directory.
@@ -134,7 +134,7 @@ namespace MiviTec.Thirdparty
                     File.Delete(fn);
                 }
 
-                calType = null;
+                mailType = null;
                 objInstance = null;
                 return true;
             }

@@ -45,7 +45,7 @@ namespace mapi_samples
                             hr = MAPI.LogonEx(IntPtr.Zero, null, null, (MAPI.FLAGS)0x00008061, out session);
                             // The connection counts as usable only when logon succeeded. A failed
                             // logon leaves CanQuery false even if a session object exists.
-                            CanQuery = ( hr == Error.SUCCESS ) ? true : false;
+                            CanQuery = hr == Error.SUCCESS;
                         }
                         catch( Exception exc )
                         {
@@ -80,7 +80,7 @@ namespace mapi_samples
         /// Resolves the name against the address book and opens its details dialog. Does nothing
         /// when not connected or when the name does not resolve.
         /// </summary>
-        public void OpenAddressBook( IntPtr handle, string receipient )
+        public void OpenAddressBook( IntPtr handle, string recipient )
         {
             if(!MapiConnected) return;
 
@@ -98,7 +98,7 @@ namespace mapi_samples
 
                 ADRENTRY[] input = new ADRENTRY[1];
                 input[0] = new ADRENTRY( 3 );
-                input[0].PropVals[0] = new MapiString( Tags.PR_DISPLAY_NAME_A, receipient );
+                input[0].PropVals[0] = new MapiString( Tags.PR_DISPLAY_NAME_A, recipient );
                 input[0].PropVals[1] = new MapiString( Tags.PR_EMAIL_ADDRESS_A, "" );
                 input[0].PropVals[2] = new MapiString( Tags.PR_MOBILE_TELEPHONE_NUMBER_A, "" );
 
@@ -371,7 +371,7 @@ namespace mapi_samples
                 // This HRESULT is treated as an ambiguous match. The lookup is retried with the
                 // dialog flag so the user picks the entry, and the email column is left out of the
                 // second request.
-                if ( (int)hr == -2147219712 ) // check if its a ambiguous name error
+                if ( hr == Error.AmbiguousRecip )
                 {
                     input = new ADRENTRY[1];
                     input[0] = new ADRENTRY( 2 );
@@ -383,7 +383,7 @@ namespace mapi_samples
                 if(hr == Error.SUCCESS)
                 {
                     ENTRYID[] eidArray = GetEntryIdsFromABEntries( input );
-                    RetVal = NormalizeAddressEnties(eidArray);
+                    RetVal = NormalizeAddressEntries(eidArray);
                 }
 
                 ((IUnknown)ab).Dispose();
@@ -431,7 +431,7 @@ namespace mapi_samples
 
                 hr = ab.Address( _Handle, ref ap, ref eidArray);
 
-                RetVal = NormalizeAddressEnties(GetEntryIdsFromABEntries( eidArray ));
+                RetVal = NormalizeAddressEntries(GetEntryIdsFromABEntries( eidArray ));
 
                 return RetVal;
             }
@@ -491,7 +491,7 @@ namespace mapi_samples
         /// expands distribution lists. Returns null when not connected and an empty array when the
         /// address book cannot be opened. An error while reading the entries is thrown to the caller.
         /// </summary>
-        private string[][] NormalizeAddressEnties( ENTRYID[] eids )
+        private string[][] NormalizeAddressEntries( ENTRYID[] eids )
         {
             Error hr;
             // Open MAPI message Address Book
@@ -646,7 +646,7 @@ namespace mapi_samples
 
                                         // The members of the distribution list are normalised
                                         // recursively, and their records join this call's records.
-                                        RetVal.AddRange( NormalizeAddressEnties(entries) );
+                                        RetVal.AddRange( NormalizeAddressEntries(entries) );
                                     }
                                     finally
                                     {
