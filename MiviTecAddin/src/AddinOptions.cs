@@ -278,7 +278,7 @@ namespace MiviTecAddin
                         // The rest of the line is taken whole so that '=' inside the text
                         // survives. The literal two-character sequences \r\n that SaveOptions
                         // wrote are turned back into line breaks.
-                        ReminderText = readLine.Replace("ReminderText=", "").Replace("\\r\\n", "\r\n"); ;
+                        ReminderText = readLine.Replace("ReminderText=", "").Replace("\\r\\n", "\r\n");
                     }
                     else if (tmp[0] == "Max160Letters")
                     {
@@ -438,11 +438,11 @@ namespace MiviTecAddin
                     // done only when the colon comes after the parameter.
                     if (line.ToLower().Contains(";language="))
                     {
-                        int toFind = line.ToLower().IndexOf(";language=");
-                        int mypoint = line.ToLower().IndexOf(":");
-                        if (mypoint > toFind)
+                        int languageIndex = line.ToLower().IndexOf(";language=");
+                        int colonIndex = line.ToLower().IndexOf(":");
+                        if (colonIndex > languageIndex)
                         {
-                            line = line.Remove(toFind, mypoint - toFind);
+                            line = line.Remove(languageIndex, colonIndex - languageIndex);
                         }
                     } 
                     sb.AppendLine(line);
@@ -482,11 +482,11 @@ namespace MiviTecAddin
                 {
                     if (line.ToLower().Contains(";language="))
                     {
-                        int toFind = line.ToLower().IndexOf(";language=");
-                        int mypoint = line.ToLower().IndexOf(":");
-                        if (mypoint > toFind)
+                        int languageIndex = line.ToLower().IndexOf(";language=");
+                        int colonIndex = line.ToLower().IndexOf(":");
+                        if (colonIndex > languageIndex)
                         {
-                            line = line.Remove(toFind, mypoint - toFind);
+                            line = line.Remove(languageIndex, colonIndex - languageIndex);
                         }
                     }
                     sb.AppendLine(line);

@@ -26,9 +26,9 @@ namespace MiviTecAddin
                 if (img != null)
                     Btn.Picture = ImageConverter.Convert(img);
             // The handler is kept so the same delegate can be unhooked in FreeEvent.
-            ckl = Click;
+            ClickHandler = Click;
             CBBE = (_CommandBarButtonEvents_Event)Btn;
-            CBBE.Click += ckl.Invoke;
+            CBBE.Click += ClickHandler.Invoke;
         }
 
         /// <summary>
@@ -36,8 +36,8 @@ namespace MiviTecAddin
         /// </summary>
         public void FreeEvent()
         {
-            if (CBBE != null && ckl != null)
-                CBBE.Click -= ckl.Invoke;
+            if (CBBE != null && ClickHandler != null)
+                CBBE.Click -= ClickHandler.Invoke;
         }
     }
 }

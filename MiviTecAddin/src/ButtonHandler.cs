@@ -19,7 +19,7 @@ namespace MiviTecAddin
         public _CommandBarButtonEvents_Event CBBE;
 
         public delegate void CBBE_Click(CommandBarButton Ctrl, ref bool CancelDefault);
-        public CBBE_Click ckl;
+        public CBBE_Click ClickHandler;
         public string RunPath;
         public ButtonHandler(CommandBar CB, string runPath)
         {
@@ -55,7 +55,7 @@ namespace MiviTecAddin
             /// Hide constructor
             /// </summary>
             private ImageConverter()
-              : base((string)null) 
+              : base(null)
             {
                 ;
             }

@@ -6,7 +6,6 @@ using Extensibility;
 using Microsoft.Win32;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using Microsoft.Office.Core;
-using Outlook2=Microsoft.Office.Interop.Outlook;
 using System.Text;
 using System.Drawing;
 
@@ -17,7 +16,7 @@ namespace MiviTecAddin
     [GuidAttribute("8463C3FF-B16D-4A9A-88B0-C74AE4F4E878"), ProgId("MiviTecAddin.Connect")]
     public partial class Connect : Object, Extensibility.IDTExtensibility2, IRibbonExtensibility
     {
-        #region Stuff
+        #region IDTExtensibility2
          public Outlook.Application applicationObject;
         public MailItemHandler MIH;
         public ExplorerBar ExB;
@@ -75,7 +74,7 @@ namespace MiviTecAddin
          public void OnAddInsUpdate(ref Array custom) { }
          public void OnBeginShutdown(ref Array custom) { }
          #endregion
-        #region NewCode
+        #region Events
          /// <summary>
          /// Releases the bars and the mail handler and drops the COM references so Outlook can
          /// close its objects; every step is guarded so one failing release does not stop the rest.
@@ -133,11 +132,11 @@ namespace MiviTecAddin
          void Inspectors_NewInspector(Outlook.Inspector Inspector)
          {
              //uses constructor of inspectorbar class----
-             if (ExB.Infinite)
+             if (ExB.Enabled)
              {
                  try
                  {
-                     if ((((Outlook.Explorer)applicationObject.ActiveExplorer()).CurrentFolder.DefaultItemType != Outlook2.OlItemType.olNoteItem))
+                     if (applicationObject.ActiveExplorer().CurrentFolder.DefaultItemType != Outlook.OlItemType.olNoteItem)
                      {
                          if (InB != null) InB.FreeEvent();
                         
@@ -157,7 +156,7 @@ namespace MiviTecAddin
              {
                  //entfernt item events für emailhandler am anfang---------
                  MIH.FreeEvents();
-                 string CurrFolder=(((Outlook.Explorer)applicationObject.ActiveExplorer()).CurrentFolder.Name);
+                 string CurrFolder=applicationObject.ActiveExplorer().CurrentFolder.Name;
                  // A null selection or a restricted folder hides the explorer buttons.
                  if (RestrictedFoldersList.Contains(CurrFolder) || selection == null)
                  {
@@ -167,8 +166,8 @@ namespace MiviTecAddin
                  ExB.SetVisibility(selection, true);
                  if (selection is Outlook.MailItem)
                  {
-                     string msgSender = PropertyFinder.GetMessageSenderName(((selection as Outlook.MailItem).MAPIOBJECT as object));
-                     string msgSubject = PropertyFinder.GetMessageSubject(((selection as Outlook.MailItem).MAPIOBJECT as object));
+                     string msgSender = PropertyFinder.GetMessageSenderName((selection as Outlook.MailItem).MAPIOBJECT);
+                     string msgSubject = PropertyFinder.GetMessageSubject((selection as Outlook.MailItem).MAPIOBJECT);
                      // A mail counts as a reply to an earlier message only when the subject holds
                      // "aw: sms" and the sender contains the configured address, both compared
                      // without case.
@@ -196,7 +195,7 @@ namespace MiviTecAddin
          {
              try
              {
-                 string CurrFolder = (((Outlook.Explorer)applicationObject.ActiveExplorer()).CurrentFolder.Name);
+                 string CurrFolder = applicationObject.ActiveExplorer().CurrentFolder.Name;
                  if (RestrictedFoldersList.Contains(CurrFolder))
                  {
                      DoActions(null);
@@ -204,7 +203,7 @@ namespace MiviTecAddin
                  }
                  // Counting items can throw on some folders; the catch then hides the buttons as
                  // well.
-                 if ((((Outlook.Explorer)applicationObject.ActiveExplorer()).CurrentFolder.Items).Count == 0)
+                 if (applicationObject.ActiveExplorer().CurrentFolder.Items.Count == 0)
                  {
                      DoActions(null);
                  }
@@ -220,11 +219,11 @@ namespace MiviTecAddin
             try
             {
                 object selection=null;
-                string CurrFolder = (((Outlook.Explorer)applicationObject.ActiveExplorer()).CurrentFolder.Name);
-                if (!RestrictedFoldersList.Contains(CurrFolder) && ((Outlook.Explorer)applicationObject.ActiveExplorer()).Selection!=null)
+                string CurrFolder = applicationObject.ActiveExplorer().CurrentFolder.Name;
+                if (!RestrictedFoldersList.Contains(CurrFolder) && applicationObject.ActiveExplorer().Selection!=null)
                 {
-                    if (((Outlook.Explorer)applicationObject.ActiveExplorer()).Selection.Count == 1)
-                        selection = ((Outlook.Explorer)applicationObject.ActiveExplorer()).Selection.Item(1);
+                    if (applicationObject.ActiveExplorer().Selection.Count == 1)
+                        selection = applicationObject.ActiveExplorer().Selection.Item(1);
                         
                 }
                 DoActions(selection);
@@ -235,7 +234,6 @@ namespace MiviTecAddin
 
         #endregion
         #region Ribbon
-        #region fake
         /// <summary>
         /// Chooses the ribbon XML by inspector type. Contacts and appointments get their
         /// binary-message buttons only if binary messages can be sent; all other types get the
@@ -294,13 +292,13 @@ namespace MiviTecAddin
             {
                 if (InB != null && InB._Inspe != null)
                 {
-                    Selection = ((Outlook.Inspector)InB._Inspe).CurrentItem;
+                    Selection = InB._Inspe.CurrentItem;
                 }
 
             }
             else
             {
-                Selection = (this.applicationObject.ActiveInspector() as Outlook.Inspector).CurrentItem;
+                Selection = this.applicationObject.ActiveInspector().CurrentItem;
                 
             }
 
@@ -437,7 +435,6 @@ namespace MiviTecAddin
                 return (stdole.IPictureDisp)GetIPictureDispFromPicture(image);
             }
         }
-        #endregion
         #endregion
     }
 }

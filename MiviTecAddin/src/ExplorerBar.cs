@@ -29,7 +29,7 @@ namespace MiviTecAddin
             _Explo = Explorer;
             // Create commandbar if execfile exisits
            
-           if (Infinite) CheckCommandBar();  
+           if (Enabled) CheckCommandBar();  
         }
 
         #region CommandBars

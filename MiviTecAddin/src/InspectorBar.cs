@@ -52,9 +52,9 @@ namespace MiviTecAddin
             {
                 // First looks for an existing SendSMSInspector button and reuses the bar it sits
                 // on, then falls back to the bar named "SMS4OLi".
-                CommandBarControl tC = _Inspe.CommandBars.FindControl(Type.Missing, Type.Missing, "SendSMSInspector", Type.Missing);
-                if (tC != null)
-                    _CB = tC.Parent;
+                CommandBarControl sendSmsControl = _Inspe.CommandBars.FindControl(Type.Missing, Type.Missing, "SendSMSInspector", Type.Missing);
+                if (sendSmsControl != null)
+                    _CB = sendSmsControl.Parent;
                 else
                     // Test if ZALLADEX CommandBar exists else create CommandBar
                     _CB = _Inspe.CommandBars["SMS4OLi"];

@@ -46,7 +46,7 @@ namespace MiviTecAddin
         public _CommandBarButtonEvents_Event CBBE;
 
         //Must be set to true initialy
-        public bool Infinite = true;
+        public bool Enabled = true;
         #endregion
 
         #region csCommandBar
@@ -87,9 +87,9 @@ namespace MiviTecAddin
                 if (String.IsNullOrEmpty(RunPath) || String.IsNullOrEmpty(ExecFileName))
                 {
                     MessageBox.Show("ZALLADEX Disabled");
-                    // Infinite stays false when either registry value is empty; ExplorerBar then
+                    // Enabled stays false when either registry value is empty; ExplorerBar then
                     // never builds its command bar, so no buttons exist for this explorer.
-                    Infinite = false;
+                    Enabled = false;
                 }
                 else
                 {
@@ -108,20 +108,20 @@ namespace MiviTecAddin
                         // throws, _AddinOptions stays null and any later use of it fails.
                         _AddinOptions = new AddinOptions(RunPath, ExecFileName, (string)o);
                     }
-                    catch (System.Exception eee)
+                    catch (System.Exception ex)
                     {
-                        MessageBox.Show("ZALLADEX Disabled" + eee.ToString());
-                        Infinite = false;
+                        MessageBox.Show("ZALLADEX Disabled" + ex.ToString());
+                        Enabled = false;
                     }
                     
                 }
             }
-            catch (System.Exception ee)
+            catch (System.Exception ex)
             {
                 // Covers failures reading either registry value, for example missing access
                 // rights; the add-in is switched off the same way as for empty values.
-                MessageBox.Show("ZALLADEX Disabled" + ee.ToString());
-                Infinite = false;
+                MessageBox.Show("ZALLADEX Disabled" + ex.ToString());
+                Enabled = false;
             }
             #endregion
         }
@@ -246,7 +246,7 @@ namespace MiviTecAddin
                             {
                                 // Selection is 1-based in the Outlook object model, so index 1 is
                                 // the first selected item.
-                                currentItem = ((Explorer)oOwner).Selection.Item((object)1);
+                                currentItem = ((Explorer)oOwner).Selection.Item(1);
                             }
                         }
                         catch { ;}
@@ -364,42 +364,42 @@ namespace MiviTecAddin
             {
                 try
                 {
-                    ContactItem Y = (Item as ContactItem);
+                    ContactItem contact = Item as ContactItem;
                     // A contact without a mobile number leaves CaseText empty, so the program
                     // starts with no arguments.
-                    if (Y.MobileTelephoneNumber != null)
-                        if (Y.MobileTelephoneNumber.Length > 0)
+                    if (contact.MobileTelephoneNumber != null)
+                        if (contact.MobileTelephoneNumber.Length > 0)
                         {
                             // Send sms to contacts mobile number
-                            CaseText = "Recip=\"" + Y.MobileTelephoneNumber.Replace("\"", "") + "\"";
+                            CaseText = "Recip=\"" + contact.MobileTelephoneNumber.Replace("\"", "") + "\"";
                         }
-                    Y = null;
+                    contact = null;
                 }
                 catch { ;}
             }
             else if (Item is Outlook.NoteItem)
             {
-                NoteItem Y = (Item as NoteItem);
+                NoteItem note = Item as NoteItem;
                 // Write note to textfile
-                CaseText = "Textpath=" + WriteToTextfile(Y.Subject + "\r\n" + (Y).Body);
-                Y = null;
+                CaseText = "Textpath=" + WriteToTextfile(note.Subject + "\r\n" + note.Body);
+                note = null;
                 
             }
             else if (Item is Outlook.TaskItem)
             {
-                TaskItem Y = (Item as TaskItem);
+                TaskItem task = Item as TaskItem;
                 // Änderung 24.07.2007 vorher subject + body - nur body senden
                 // old version sent subject + body - now sends only body
                 // Write task to textfile
-                CaseText = "Textpath=" + WriteToTextfile(Y.Body);
-                Y = null;
+                CaseText = "Textpath=" + WriteToTextfile(task.Body);
+                task = null;
             }
             else if (Item is Outlook.JournalItem)
             {
-                JournalItem Y = (Item as JournalItem);
+                JournalItem journal = Item as JournalItem;
                 // Write Journal to textfile
-                CaseText = "Textpath=" + WriteToTextfile(Y.Subject + "\r\n" + (Y).Body);
-                Y = null;
+                CaseText = "Textpath=" + WriteToTextfile(journal.Subject + "\r\n" + journal.Body);
+                journal = null;
             }
 
             //Run ZALLADEX.exe with processed parameter
@@ -429,9 +429,9 @@ namespace MiviTecAddin
                 // Run exe with params
                 RunSMS4OLEXE(CaseText);
             }
-            catch (System.Exception E)
+            catch (System.Exception ex)
             {
-                MessageBox.Show(E.ToString());
+                MessageBox.Show(ex.ToString());
             }
         }
 
@@ -477,22 +477,22 @@ namespace MiviTecAddin
         /// <param name="Item"></param>
         public void SendReminderAsTextClick(object Item)
         {
-            Outlook.AppointmentItem Y = (Item as Outlook.AppointmentItem);
-            if (Y.EntryID == null)
+            Outlook.AppointmentItem appointment = Item as Outlook.AppointmentItem;
+            if (appointment.EntryID == null)
             {
                 MessageBox.Show(_AddinOptions.LF.GetValue("ErrorMessages", "NoAppointmentEntryID", "Please save this Appointment befor sending."));
             }
             else
             {
                 // check if not already passed
-                if (Y.Start > DateTime.Now)
+                if (appointment.Start > DateTime.Now)
                 {
                     // Process Options-reminder-message
-                    string tmpRem = _AddinOptions.ReminderText.Replace("#SUBJECT#", Y.Subject).Replace("#START#",Y.Start.ToString()).Replace("#BODY#",Y.Body);
+                    string tmpRem = _AddinOptions.ReminderText.Replace("#SUBJECT#", appointment.Subject).Replace("#START#",appointment.Start.ToString()).Replace("#BODY#",appointment.Body);
                     // cut to 160 len
                     if (_AddinOptions.Max160Letters && tmpRem.Length > 160) tmpRem = tmpRem.Substring(0, 160);
                     // Create Textfile
-                    string CaseText = "Textpath=" + WriteToTextfile(tmpRem) + " SendDate=\"" + (Y.Start.AddMinutes(-1 * Convert.ToDouble(Y.ReminderMinutesBeforeStart))).ToString() + "\"" + " GUID=" + Y.EntryID;
+                    string CaseText = "Textpath=" + WriteToTextfile(tmpRem) + " SendDate=\"" + (appointment.Start.AddMinutes(-1 * Convert.ToDouble(appointment.ReminderMinutesBeforeStart))).ToString() + "\"" + " GUID=" + appointment.EntryID;
                     if (_AddinOptions.PreferedMobileNo.Length > 0)
                         CaseText = CaseText + " Recip=\"" + _AddinOptions.PreferedMobileNo.Replace("\"", "") + "\"";
                     // run ZALLADEX.exe
@@ -503,7 +503,7 @@ namespace MiviTecAddin
                     MessageBox.Show(_AddinOptions.LF.GetValue("ErrorMessages","CantSendReminder", "Start Date < Current Date"));
                 }
             }
-            Y = null;
+            appointment = null;
         }
         #endregion
 

@@ -88,11 +88,11 @@ namespace MiviTecAddin.Tools
         /// Logs a message.
         /// </summary>
         /// <param name="message">The message to log.</param>
-        public void Log(string message, bool yousure)
+        public void Log(string message, bool useDebug)
         {
             // Nothing is written unless the caller passes true. Each entry starts with a line
             // break, so the file begins with an empty line and entries carry only the short time.
-            if (yousure)
+            if (useDebug)
             {
                 lock (padlock)
                     File.AppendAllText(LogFilePath, Environment.NewLine + DateTime.Now.ToShortTimeString() + " - " + message);
